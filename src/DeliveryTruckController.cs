@@ -79,10 +79,7 @@ public class DeliveryTruckController : MonoBehaviour
         Destroy(this.gameObject);
     }
 
-    /// <summary>
-    /// This is the 3D collision callback, so it fires only for 3D physics contacts.
-    /// </summary>
-    private void OnCollisionEnter(Collision collision)
+    private void OnCollisionEnter2D(Collision2D collision)
     {
         if (collision.gameObject.tag.Equals("Truck"))
         {

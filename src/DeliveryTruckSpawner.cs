@@ -145,8 +145,8 @@ public class DeliveryTruckSpawner : MonoBehaviour
 
         while (chosenAdjectives.Count < 3)
         {
-            // A roll falls in the first band above it, or the next free band if that one is taken.
-            // Rolls landing only on taken indices choose nothing, so the loop rolls again.
+            // A roll falls in the first band above it. Rolls landing on a taken index choose
+            // nothing, so the loop rolls again.
             float random = (float)rng.NextDouble();
 
             for(int i = 0; i < chanceIntervals.Count(); i++)
@@ -156,8 +156,8 @@ public class DeliveryTruckSpawner : MonoBehaviour
                     if (!chosenAdjectives.Contains(i))
                     {
                         chosenAdjectives.Add(i);
-                        break;
                     }
+                    break;
                 }
             }
         }
