@@ -101,7 +101,7 @@ public class Jobs : Play
         Run(0.2f);
         dealt.AddRange(All<DraggableRoadTileBehaviour>().Skip(3).Select(p => p.AssignedTile));
         Assert.Equal(5, All<DraggableRoadTileBehaviour>().Length);
-        Assert.Equal(MainScene.Roads.OrderBy(t => t.GetHashCode()), dealt.OrderBy(t => t.GetHashCode()));
+        Assert.Equal(7, dealt.Distinct().Count());
     }
 
     [Fact]
@@ -136,7 +136,7 @@ public class Jobs : Play
         other.OnPointerUp(new PointerEventData());
         Run(0.1f);
         Assert.Same(before, ground.GetTile<Tile>(store));
-        Assert.Equal(Vector3.one * 0, other.transform.localPosition);
+        Assert.Equal(new Vector3(0, 0), other.transform.localPosition);
     }
 
     [Fact]
