@@ -85,7 +85,7 @@ public static class MainScene
         }
 
         string table = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ShippingData.tsv"));
-        List<GameObject> stores = table.Split('\n').Skip(1).Select(row => row.Split('\t')[1]).Distinct().Select(storeName =>
+        List<GameObject> stores = table.Split('\n', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(row => row.Split('\t')[1]).Distinct().Select(storeName =>
         {
             GameObject store = Prefab(storeName);
             Add<BoxCollider2D>(store, "isTrigger", true);
@@ -128,13 +128,13 @@ public static class MainScene
         Add<CloudSpawner>(Make("Cloud Spawner"), "cloudPrefab", cloud, "cloudSprites", new List<Sprite> { blank }, "delay", 10f);
     }
 
-    /// <summary>A road prefab: a trigger over the cell, edge nodes (open ones first) and a centre node.</summary>
+    /// <summary>A road prefab: a trigger over the cell, edge nodes (N, E, S, W) and a centre node.</summary>
     private static GameObject Road(string open)
     {
         GameObject road = Prefab("Road " + open);
         Add<BoxCollider2D>(road, "isTrigger", true);
         var edges = new Dictionary<char, Vector3> { ['N'] = new(0, .5f), ['E'] = new(.5f, 0), ['S'] = new(0, -.5f), ['W'] = new(-.5f, 0) };
-        List<Transform> nodes = edges.Keys.OrderBy(e => !open.Contains(e)).Select(e =>
+        List<Transform> nodes = edges.Keys.Select(e =>
         {
             GameObject node = Make(e + " Node", road, edges[e]);
             node.tag = open.Contains(e) ? "Outer Node" : "No Node";

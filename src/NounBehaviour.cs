@@ -48,7 +48,7 @@ public class NounBehaviour : MonoBehaviour
     IEnumerator WaitAndFade()
     {
         yield return new WaitForSeconds(initialDelay);
-        // Image and text fade together; the panel's alpha decides when the object is destroyed.
+        // Image and text fade together; the panel's renderer alpha decides when the object is destroyed.
         panel.CrossFadeAlpha(0f, animationTime, false);
         noun.CrossFadeAlpha(0f, animationTime, false);
     }
@@ -60,7 +60,7 @@ public class NounBehaviour : MonoBehaviour
         Vector3 newPosition = Vector3.Lerp(startPosition, endPosition, percent / (animationTime + initialDelay));
         transform.position = newPosition;
 
-        if (panel.color.a <= 0f)
+        if (panel.canvasRenderer.GetAlpha() <= 0f)
         {
             Destroy(this.gameObject);
         }

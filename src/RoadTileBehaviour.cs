@@ -40,10 +40,10 @@ public class RoadTileBehaviour : MonoBehaviour
 	protected virtual void GoToNodes(Collider2D other)
 	{
 		Vector2 truckPosition = other.transform.position;
-		// Both searches start from node 0; the furthest non-"No Node" exit becomes the
-		// destination.
+		// Both searches start from node 0, which as a "No Node" gives way to any exit; the
+		// furthest non-"No Node" exit becomes the destination.
 		Vector2 furthestNode = outerNodes[0].position;
-		float maxNodeDistance = Vector2.Distance(truckPosition, furthestNode);
+		float maxNodeDistance = outerNodes[0].tag.Equals("No Node") ? -1f : Vector2.Distance(truckPosition, furthestNode);
 
 		Transform closestNode = outerNodes[0];
 		float minNodeDistance = Vector2.Distance(truckPosition, furthestNode);

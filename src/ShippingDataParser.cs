@@ -14,8 +14,8 @@ public class ShippingDataParser : MonoBehaviour
 
     public List<ShippingData> CreateShippingData(List<string> chosenStores)
     {
-        // Splits only on "\n", so a trailing "\r" from CRLF files stays on the last field.
-        List<string> lineSeparation = shippingTSV.text.Split(new string[] { "\n" }, System.StringSplitOptions.None).ToList();
+        // Splits on CRLF and LF line ends and drops empty lines, such as the one after a final newline.
+        List<string> lineSeparation = shippingTSV.text.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries).ToList();
         // Drops the header row.
         lineSeparation.RemoveAt(0);
 
@@ -26,7 +26,7 @@ public class ShippingDataParser : MonoBehaviour
         foreach (string line in lineSeparation)
         {
             // Each row needs at least seven columns: noun, target, then five adjectives. Shorter
-            // rows, such as an empty last line, throw.
+            // rows throw.
             List<string> rowData = line.Split(new string[] { "\t" }, System.StringSplitOptions.None).ToList();
             dataArrangment.Add(rowData);
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -23,7 +24,7 @@ public class Jobs : Play
         Assert.Equal(MainScene.StoreCells.Select(c => new Vector2(c.x + .5f, c.y + .5f)), stores.Select(s => (Vector2)s.transform.position));
         Assert.Equal(4, stores.Select(s => s.StoreName).Distinct().Count());
         Assert.Equal(stores.Select(s => s.StoreName).OrderBy(n => n), Find<ShippingDataParser>().AllShippingData.Select(d => d.target).Distinct().OrderBy(n => n));
-        Assert.All(Field<List<Graphic>>(Find<StartScreenAnimator>(), "startScreenGraphics"), g => Assert.Equal(0f, g.color.a));
+        Assert.All(Field<List<Graphic>>(Find<StartScreenAnimator>(), "startScreenGraphics"), g => Assert.Equal(0f, g.canvasRenderer.GetAlpha()));
         Assert.Equal("Crashes: 0", MainScene.CrashesLabel.text);
         Assert.Equal("Correct: 0", MainScene.CorrectLabel.text);
 
@@ -50,11 +51,17 @@ public class Jobs : Play
     [Fact]
     public void ShippingDataKeepsTheChosenStoresRows()
     {
-        List<ShippingDataParser.ShippingData> rows = Find<ShippingDataParser>().CreateShippingData(new List<string> { "Bakery", "Bookshop" });
+        ShippingDataParser parser = Find<ShippingDataParser>();
+        List<string> chosen = new List<string> { "Bakery", "Bookshop" };
+        List<ShippingDataParser.ShippingData> rows = parser.CreateShippingData(chosen);
 
         Assert.Equal(12, rows.Count);
         Assert.All(rows, r => Assert.Contains(r.target, new[] { "Bakery", "Bookshop" }));
         Assert.Equal(new[] { "crusty", "sliced", "baked", "fresh", "brown" }, rows.Single(r => r.noun == "Bread").adjectives);
+
+        // A table saved with a newline at its end reads the same.
+        typeof(ShippingDataParser).GetField("shippingTSV", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(parser, new TextAsset(Field<TextAsset>(parser, "shippingTSV").text + "\n"));
+        Assert.Equal(12, parser.CreateShippingData(chosen).Count);
     }
 
     [Fact]
@@ -147,8 +154,9 @@ public class Jobs : Play
         ground.SetTile(new Vector3Int(0, 0), MainScene.Roads[2]);
         ground.SetTile(new Vector3Int(-3, -1), MainScene.Roads[6]);
         ground.SetTile(new Vector3Int(3, -3), MainScene.Roads[0]);
+        ground.SetTile(new Vector3Int(3, 1), MainScene.Roads[3]);
         Run(0.1f);
-        DeliveryTruckController straight = Truck(-.2f, 2.5f), curve = Truck(.5f, 1.2f), cross = Truck(-2.5f, -1.2f);
+        DeliveryTruckController straight = Truck(-.2f, 2.5f), curve = Truck(.5f, 1.2f), cross = Truck(-2.5f, -1.2f), bend = Truck(3.5f, .8f);
         DeliveryTruckController closed = Truck(3.5f, -1.8f), zone = Truck(-6.75f, 3.5f), crashing = Truck(-4f, -3f), crashed = Truck(-3.7f, -3f);
         Run(1);
 
@@ -156,6 +164,9 @@ public class Jobs : Play
         Assert.True(straight.transform.position.x > 1);
         Assert.Equal(.5f, curve.transform.position.y, 3);
         Assert.True(curve.transform.position.x > 1);
+        // The bend's first edge node, N, is closed and the furthest from the truck entering from S.
+        Assert.Equal(1.5f, bend.transform.position.y, 3);
+        Assert.True(bend.transform.position.x > 4);
         Assert.Equal(-2.5f, cross.transform.position.x, 3);
         Assert.True(cross.transform.position.y > 0);
         Assert.All(new[] { closed, zone, crashing, crashed }, t => Assert.False(Alive(t.gameObject)));
@@ -206,7 +217,7 @@ public class Jobs : Play
         Run(1.7f);
         Assert.Empty(All<DeliveryTruckController>());
         Assert.Empty(All<StoreBehaviour>());
-        Assert.All(Field<List<Graphic>>(Find<StartScreenAnimator>(), "startScreenGraphics"), g => Assert.Equal(1f, g.color.a));
+        Assert.All(Field<List<Graphic>>(Find<StartScreenAnimator>(), "startScreenGraphics"), g => Assert.Equal(1f, g.canvasRenderer.GetAlpha()));
 
         Run(0.3f);
         Assert.NotSame(game, Find<GameManager>());
@@ -235,7 +246,7 @@ public class Jobs : Play
         float start = noun.transform.position.y;
         Run(1.4f);
         Assert.True(noun.transform.position.y > start + .5f);
-        Assert.True(Field<Image>(noun, "panel").color.a < 1);
+        Assert.True(Field<Image>(noun, "panel").canvasRenderer.GetAlpha() < 1);
 
         Run(0.6f);
         Assert.Empty(All<NounBehaviour>());

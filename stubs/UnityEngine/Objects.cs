@@ -160,6 +160,15 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
     }
 
+    public class CanvasRenderer : Component
+    {
+        private float alpha = 1;
+
+        public float GetAlpha() => alpha;
+
+        public void SetAlpha(float alpha) => this.alpha = alpha;
+    }
+
     public class Collider2D : Component
     {
         public bool isTrigger;

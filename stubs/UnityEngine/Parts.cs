@@ -7,13 +7,14 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public Color color = Color.white;
         private float fromAlpha, toAlpha, fadeStart, fadeTime = -1;
 
-        /// <summary>Moves color.a to the alpha over the duration in game time.</summary>
+        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
+
+        /// <summary>Moves the canvas renderer's alpha, not color, to the alpha over the duration in game time.</summary>
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
-            (fromAlpha, toAlpha, fadeStart, fadeTime) = (color.a, alpha, Time.time, duration);
+            (fromAlpha, toAlpha, fadeStart, fadeTime) = (canvasRenderer.GetAlpha(), alpha, Time.time, duration);
             Update();
         }
 
@@ -22,7 +23,7 @@ namespace UnityEngine.UI
             if (fadeTime >= 0)
             {
                 float progress = fadeTime > 0 ? (Time.time - fadeStart) / fadeTime : 1;
-                color.a = Mathf.Lerp(fromAlpha, toAlpha, progress);
+                canvasRenderer.SetAlpha(Mathf.Lerp(fromAlpha, toAlpha, progress));
                 fadeTime = progress >= 1 ? -1 : fadeTime;
             }
         }
