@@ -34,8 +34,8 @@ public class DeliveryTruckController : MonoBehaviour
         // A killed truck stops driving its label, since that label has been hidden.
         if (!killed)
         {
-            Vector2 mousePosition = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            float distance = Vector2.Distance(mousePosition, (Vector2)transform.position);
+            Vector2 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            float distance = Vector2.Distance(mousePosition, transform.position);
 
             // The label grows while the cursor is within 1 world unit of the truck.
             if (distance < labelMouseRadius)
