@@ -32,8 +32,8 @@ public class CloudBehaviour : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float percent = Time.time - startTime;
-		float x = Vector3.Lerp(startPosition, endPosition, percent / animationTime).x;
+        float elapsedTime = Time.time - startTime;
+		float x = Vector3.Lerp(startPosition, endPosition, elapsedTime / animationTime).x;
 		// Keeps the current height unless one of the branches below overrides it.
 		float y = transform.position.y;
 

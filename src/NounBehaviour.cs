@@ -55,9 +55,9 @@ public class NounBehaviour : MonoBehaviour
 
     void Update()
     {
-        float percent = Time.time - startTime;
+        float elapsedTime = Time.time - startTime;
         // Lerp clamps, so the motion stops at the end point.
-        Vector3 newPosition = Vector3.Lerp(startPosition, endPosition, percent / (animationTime + initialDelay));
+        Vector3 newPosition = Vector3.Lerp(startPosition, endPosition, elapsedTime / (animationTime + initialDelay));
         transform.position = newPosition;
 
         if (panel.canvasRenderer.GetAlpha() <= 0f)
