@@ -11,7 +11,7 @@ namespace UnityEngine.UI
 
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
 
-        /// <summary>Moves the canvas renderer's alpha, not color, to the alpha over the duration in game time.</summary>
+        /// <summary>Moves the canvas renderer's alpha to the alpha over the duration in game time.</summary>
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
             (fromAlpha, toAlpha, fadeStart, fadeTime) = (canvasRenderer.GetAlpha(), alpha, Time.time, duration);
